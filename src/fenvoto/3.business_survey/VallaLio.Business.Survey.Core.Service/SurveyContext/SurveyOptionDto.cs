@@ -1,0 +1,52 @@
+using VallaLio.Business.Survey.Domain.SurveyQuestionContext;
+using VallaLio.Seed.NLayer.Domain;
+using VallaLio.Seed.NLayer.Service.Dto;
+
+namespace VallaLio.Business.Survey.Service.SurveyContext
+{
+    internal static class SurveyOptionAdapter
+    {
+        public static SurveyOptionDto AdaptToSurveyOptionDto(this Domain.SurveyQuestionContext.SurveyOption entity)
+        {
+            if (entity == null) return null;
+            return new SurveyOptionDto
+            {
+                Order = entity.Order,
+                Text = entity.Text,
+                Score = entity.Score,
+                Data = entity.Data,
+                SurveyQuestion = entity.SurveyQuestion.MapToDto()
+
+            };
+        }
+
+        internal static SurveyOptionDto MapToDto(this Domain.SurveyQuestionContext.SurveyOption entity)
+        {
+            if (entity == null) return null;
+            SurveyOptionDto dto = new SurveyOptionDto
+            {
+                Order = entity.Order,
+                Text = entity.Text,
+                Score = entity.Score,
+                Data = entity.Data,
+            };
+            dto.Id = entity.Id;
+            return dto;
+        }
+
+        internal static Domain.SurveyQuestionContext.SurveyOption MapToNewDomainEntity(this SurveyOptionDto dto)
+        {
+            if (dto == null) return null;
+            return new Domain.SurveyQuestionContext.SurveyOption()
+            {
+                Text        = dto.Text,
+                Score       = dto.Score,
+                Order       = dto.Order,
+                Data        = dto.Data,
+                SurveyQuestionId    = dto.SurveyQuestionId,
+                SurveyQuestion      = dto.SurveyQuestion.MapToNewDomainEntity()
+            };
+        }
+        
+    }
+}
