@@ -29,7 +29,7 @@ namespace VallaLio.Business.Survey.Service.SurveyContext
                 CreatedDate = entity.CreatedDate,
                 ValidSinceDate = entity.ValidSinceDate,
                 ValidToDate = entity.ValidToDate,
-                SurveyQuestions = entity.SurveyQuestions?.Select(t => t.MapToDto()).ToList(),
+                SurveyQuestions = entity.SurveyQuestions?.Select(t => Domain.SurveyQuestionContext.SurveyQuestionAdapter.MapToDto(t)).ToList(),
                 CreateForUser = entity.CreateForUser,
             };
         }
@@ -77,7 +77,7 @@ namespace VallaLio.Business.Survey.Service.SurveyContext
                 CreatedDate = entity.CreatedDate,
                 ValidSinceDate = entity.ValidSinceDate,
                 ValidToDate = entity.ValidToDate,
-                SurveyQuestions = entity.SurveyQuestions?.Select(t => t.MapToDto()).ToList(),
+                SurveyQuestions = entity.SurveyQuestions?.Select(t => Domain.SurveyQuestionContext.SurveyQuestionAdapter.MapToDto(t)).ToList(),
                 CreateForUser = entity.CreateForUser,
             };
         }
@@ -102,7 +102,7 @@ namespace VallaLio.Business.Survey.Service.SurveyContext
                 CreatedDate = dto.CreatedDate,
                 ValidSinceDate = dto.ValidSinceDate,
                 ValidToDate = dto.ValidToDate,
-                SurveyQuestions = dto.SurveyQuestions?.Select(t => t.MapToNewDomainEntity()).ToList(),
+                SurveyQuestions = dto.SurveyQuestions?.Select(t => Domain.SurveyQuestionContext.SurveyQuestionAdapter.MapToNewDomainEntity(t)).ToList(),
                 CreateForUser = dto.CreateForUser,
             };
         }

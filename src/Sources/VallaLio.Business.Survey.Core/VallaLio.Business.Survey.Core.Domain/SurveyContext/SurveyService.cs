@@ -16,6 +16,7 @@ using System.Xml.Serialization;
 using VallaLio.Business.Survey.Service.SurveyQuestionContext;
 using VallaLio.Business.Survey.Service.SurveyResponseContext;
 using VallaLio.Business.Survey.Domain.SurveyResponseContext;
+using SurveyQuestionAdapter = VallaLio.Business.Survey.Domain.SurveyQuestionContext.SurveyQuestionAdapter;
 
 namespace VallaLio.Business.Survey.Domain.SurveyContext
 {
@@ -100,7 +101,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
                 }
                 if (_sortInfo.Field.Equals("DesactivatedDate", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sortInfoPT.Add(new OrderByExpression<Survey, string>(pt => pt.DesactivatedNote, _sortInfo.Direction));
+                    sortInfoPT.Add(new OrderByExpression<Survey, DateTimeOffset?>(pt => pt.DesactivatedDate, _sortInfo.Direction));
                 }
             }
 

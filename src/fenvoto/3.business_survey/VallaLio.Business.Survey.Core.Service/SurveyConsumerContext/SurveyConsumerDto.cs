@@ -1,39 +1,38 @@
 using VallaLio.Business.Survey.Domain.SurveyConsumer;
 using VallaLio.Seed.NLayer.Domain;
-using VallaLio.Seed.NLayer.Service.Dto;
 
 namespace VallaLio.Business.Survey.Service.SurveyConsumerContext
 {
     internal static class SurveyConsumerAdapter
     {
-        public static Service.SurveyContext.SurveyConsumerDto AdaptToSurveyDto(this Business.Survey.Domain.SurveyConsumer.SurveyConsumer entity)
+        public static SurveyConsumerDto AdaptToSurveyDto(this Business.Survey.Domain.SurveyConsumer.SurveyConsumer entity)
         {
             if (entity == null) return null;
-            return new Service.SurveyContext.SurveyConsumerDto
+            return new SurveyConsumerDto
             {
                 ConsumerId = entity.ConsumerId,
                 SurveyId = entity.SurveyId
             };
         }
 
-        public static void MapToDomainEntity(this Service.SurveyContext.SurveyConsumerDto surveyConsumerDto, Business.Survey.Domain.SurveyConsumer.SurveyConsumer surveyConsumer)
+        public static void MapToDomainEntity(this SurveyConsumerDto surveyConsumerDto, Business.Survey.Domain.SurveyConsumer.SurveyConsumer surveyConsumer)
         {
             if (surveyConsumerDto == null || surveyConsumer == null) return;
             surveyConsumer.ConsumerId = surveyConsumerDto.ConsumerId;
             surveyConsumer.SurveyId = surveyConsumerDto.SurveyId;
         }
 
-        internal static Service.SurveyContext.SurveyConsumerDto MapToDto(this Business.Survey.Domain.SurveyConsumer.SurveyConsumer entity)
+        internal static SurveyConsumerDto MapToDto(this Business.Survey.Domain.SurveyConsumer.SurveyConsumer entity)
         {
             if (entity == null) return null;
-            return new Service.SurveyContext.SurveyConsumerDto
+            return new SurveyConsumerDto
             {
                 ConsumerId = entity.ConsumerId,
                 SurveyId = entity.SurveyId
             };
         }
 
-        internal static Business.Survey.Domain.SurveyConsumer.SurveyConsumer MapToNewDomainEntity(this Service.SurveyContext.SurveyConsumerDto dto)
+        internal static Business.Survey.Domain.SurveyConsumer.SurveyConsumer MapToNewDomainEntity(this SurveyConsumerDto dto)
         {
             if (dto == null) return null;
             return new Business.Survey.Domain.SurveyConsumer.SurveyConsumer()

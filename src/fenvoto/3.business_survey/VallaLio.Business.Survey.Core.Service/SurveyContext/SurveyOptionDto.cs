@@ -1,12 +1,12 @@
 using VallaLio.Business.Survey.Domain.SurveyQuestionContext;
+using VallaLio.Business.Survey.Service.SurveyOptionContext;
 using VallaLio.Seed.NLayer.Domain;
-using VallaLio.Seed.NLayer.Service.Dto;
 
 namespace VallaLio.Business.Survey.Service.SurveyContext
 {
     internal static class SurveyOptionAdapter
     {
-        public static SurveyOptionDto AdaptToSurveyOptionDto(this Domain.SurveyQuestionContext.SurveyOption entity)
+        public static SurveyOptionDto AdaptToSurveyOptionDto(this Domain.SurveyOptionContext.SurveyOption entity)
         {
             if (entity == null) return null;
             return new SurveyOptionDto
@@ -20,7 +20,7 @@ namespace VallaLio.Business.Survey.Service.SurveyContext
             };
         }
 
-        internal static SurveyOptionDto MapToDto(this Domain.SurveyQuestionContext.SurveyOption entity)
+        internal static SurveyOptionDto MapToDto(this Domain.SurveyOptionContext.SurveyOption entity)
         {
             if (entity == null) return null;
             SurveyOptionDto dto = new SurveyOptionDto
@@ -34,10 +34,10 @@ namespace VallaLio.Business.Survey.Service.SurveyContext
             return dto;
         }
 
-        internal static Domain.SurveyQuestionContext.SurveyOption MapToNewDomainEntity(this SurveyOptionDto dto)
+        internal static Domain.SurveyOptionContext.SurveyOption MapToNewDomainEntity(this SurveyOptionDto dto)
         {
             if (dto == null) return null;
-            return new Domain.SurveyQuestionContext.SurveyOption()
+            return new Domain.SurveyOptionContext.SurveyOption()
             {
                 Text        = dto.Text,
                 Score       = dto.Score,

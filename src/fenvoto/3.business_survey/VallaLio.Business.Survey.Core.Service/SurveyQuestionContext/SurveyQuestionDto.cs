@@ -3,7 +3,6 @@ using System.Linq;
 using VallaLio.Business.Survey.Domain.SurveyQuestionContext;
 using VallaLio.Business.Survey.Service.SurveyQuestionContext;
 using VallaLio.Seed.NLayer.Domain;
-using VallaLio.Seed.NLayer.Service.Dto;
 
 namespace VallaLio.Business.Survey.Service.SurveyContext
 {

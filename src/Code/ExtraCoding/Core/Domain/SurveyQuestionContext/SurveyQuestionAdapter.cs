@@ -1,5 +1,6 @@
 using VallaLio.Business.Survey.Service.SurveyQuestionContext;
 using System.Linq;
+using VallaLio.Business.Survey.Domain.SurveyOptionContext;
 
 namespace VallaLio.Business.Survey.Domain.SurveyQuestionContext
 {

@@ -36,7 +36,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyQuestionContext
         /// </summary>
         public string Data { get; set; }
 
-        public virtual ICollection<SurveyOption> SurveyOptions { get; set; }
+        public virtual ICollection<SurveyOptionContext.SurveyOption> SurveyOptions { get; set; }
         #endregion
 
     }
