@@ -199,8 +199,9 @@ namespace VallaLio.Business.Survey.Tests
             }
             foreach (var name in new[] { "Beta", "Alfa", "Gamma" })
                 new SurveyService(Open()).ActivateSurvey(new SurveyDto { Id = ids[name] });
-            foreach (var (name, note) in new[] { ("Alfa", "z"), ("Gamma", "y"), ("Beta", "x") })
-                new SurveyService(Open()).DeactivateSurvey(new SurveyDto { Id = ids[name], DesactivatedNote = note });
+            if (field == "DesactivatedDate")
+                foreach (var (name, note) in new[] { ("Alfa", "z"), ("Gamma", "y"), ("Beta", "x") })
+                    new SurveyService(Open()).DeactivateSurvey(new SurveyDto { Id = ids[name], DesactivatedNote = note });
 
             string Query(SortDirection direction, int pageIndex, int pageSize)
             {
@@ -229,11 +230,15 @@ namespace VallaLio.Business.Survey.Tests
         }
 
         [Fact]
-        public void UpdateSurvey_WithoutName_IsRejected()
+        public void UpdateSurvey_WithoutNameOrWithBadScores_IsRejected()
         {
             var id = AddSurvey(NewSurvey("Nombre"));
             var error = Assert.Throws<BusinessRulesException>(() => new SurveyService(Open()).UpdateSurvey(new SurveyDto { Id = id, Name = "" }));
             Assert.Equal("La encuesta debe tener un nombre.", error.Message);
+            var badScores = NewSurvey("Otro", 60, 30);
+            badScores.Id = id;
+            var scoreError = Assert.Throws<Exception>(() => new SurveyService(Open()).UpdateSurvey(badScores));
+            Assert.Equal("La sumatoria de los scores de las preguntas cargadas debe ser igual a 100.", scoreError.Message);
             Assert.Equal("Nombre", new SurveyService(Open()).GetSurvey(id).Name);
         }
 
@@ -252,6 +257,14 @@ namespace VallaLio.Business.Survey.Tests
             Assert.False(activated.DesactivatedDate.HasValue);
             Assert.Equal("Cerrada", deactivated.DesactivatedNote);
             Assert.True(deactivated.DesactivatedDate.HasValue);
+
+            new SurveyService(Open()).DeactivateSurvey(new SurveyDto { Id = first });
+            new SurveyService(Open()).ActivateSurvey(new SurveyDto { Id = second });
+            foreach (var (spec, expected) in new[] { ("Active", "Dos"), ("Desactive", "Uno") })
+            {
+                var filter = new FilterInfo { Spec = spec, Value = "" };
+                Assert.Equal(expected, string.Join(",", new SurveyService(Open()).QuerySurvey(0, 10, new List<SortInfo>(), filter).Select(s => s.Name)));
+            }
         }
 
         [Fact]

@@ -324,6 +324,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
 
             var survey = GetSurvey(surveyInfo.Id);
             survey.ActivatedDate = DateTimeOffset.UtcNow;
+            survey.DesactivatedDate = null;
             ViewSurvey.Modify(survey);
             return survey;
         }
@@ -334,6 +335,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
             TrimSurvey(surveyInfo);
             survey.DesactivatedNote = surveyInfo.DesactivatedNote;
             survey.DesactivatedDate = DateTimeOffset.UtcNow;
+            survey.ActivatedDate = null;
             ViewSurvey.Modify(survey);
 
             return survey;
@@ -343,12 +345,12 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
         {
             //get survey
             var survey = ViewSurvey.Get(surveyInfo.Id);
-            SurveyValidateScoreValue(survey.AdaptToSurveyDto());
+            SurveyValidateScoreValue(surveyInfo.SurveyQuestions != null ? surveyInfo : survey.AdaptToSurveyDto());
 
             ValidateSurvey(surveyInfo);
             surveyInfo.MapToDomainEntity(survey);
             if (surveyInfo.SurveyQuestions != null)
-                survey.SurveyQuestions = new List<SurveyQuestion>();
+                survey.SurveyQuestions.Clear();
             ViewSurvey.Modify(survey);
             return survey;
         }

@@ -11,7 +11,8 @@ namespace VallaLio.Business.Survey.Service.SurveyConsumerContext
             return new SurveyConsumerDto
             {
                 ConsumerId = entity.ConsumerId,
-                SurveyId = entity.SurveyId
+                SurveyId = entity.SurveyId,
+                Id = entity.Id
             };
         }
 
@@ -28,7 +29,8 @@ namespace VallaLio.Business.Survey.Service.SurveyConsumerContext
             return new SurveyConsumerDto
             {
                 ConsumerId = entity.ConsumerId,
-                SurveyId = entity.SurveyId
+                SurveyId = entity.SurveyId,
+                Id = entity.Id
             };
         }
 

@@ -15,7 +15,9 @@ namespace VallaLio.Business.Survey.Service.SurveyContext
                 Text = entity.Text,
                 Score = entity.Score,
                 Data = entity.Data,
-                SurveyQuestion = entity.SurveyQuestion.MapToDto()
+                Id = entity.Id,
+                SurveyQuestion = entity.SurveyQuestion.MapToDto(),
+                SurveyQuestionId = entity.SurveyQuestionId
 
             };
         }
@@ -31,6 +33,7 @@ namespace VallaLio.Business.Survey.Service.SurveyContext
                 Data = entity.Data,
             };
             dto.Id = entity.Id;
+            dto.SurveyQuestionId = entity.SurveyQuestionId;
             return dto;
         }
 

@@ -16,7 +16,9 @@ namespace VallaLio.Business.Survey.Domain.SurveyOptionContext
                 Text = entity.Text,
                 Score = entity.Score,
                 Data = entity.Data,
-                SurveyQuestion = entity.SurveyQuestion.MapToDto()
+                Id = entity.Id,
+                SurveyQuestion = entity.SurveyQuestion.MapToDto(),
+                SurveyQuestionId = entity.SurveyQuestionId
             };
         }
 
