@@ -5,7 +5,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyConsumer
 {
     internal static class SurveyConsumerAdapter
     {
-        public static SurveyConsumerDto AdaptToSurveyDto(this SurveyConsumer entity)
+        public static SurveyConsumerDto AdaptToSurveyConsumerDto(this SurveyConsumer entity)
         {
             if (entity == null)
             {

@@ -17,15 +17,15 @@ namespace VallaLio.Business.Survey.Domain.SurveyConsumer
         private IDataView<SurveyConsumer, Int32> ViewSurveyConsumer { get { return context.GetView<SurveyConsumer, Int32>(); } }
         public ICollection<SurveyConsumerDto> AddListSurveyConsumer(ICollection<SurveyConsumerDto> surveyConsumerDtoList)
         {
-            List<SurveyConsumerDto> ListSurveyConsumerDto = new List<SurveyConsumerDto>();
+            List<SurveyConsumerDto> listSurveyConsumerDto = new List<SurveyConsumerDto>();
             foreach (var surveyConsumerDto in surveyConsumerDtoList)
             {
                 var surveyConsumer = NewSurveyConsumer(surveyConsumerDto);
                 context.ApplyChanges(false);
-                ListSurveyConsumerDto.Add(SurveyConsumerAdapter.MapToDto(surveyConsumer));
+                listSurveyConsumerDto.Add(SurveyConsumerAdapter.MapToDto(surveyConsumer));
             }
 
-            return ListSurveyConsumerDto;
+            return listSurveyConsumerDto;
         }
 
         private SurveyConsumer NewSurveyConsumer(SurveyConsumerDto surveyInfo)

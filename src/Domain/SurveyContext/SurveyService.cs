@@ -79,29 +79,29 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
         public IEnumerable<Survey> QuerySurvey(int pageIndex, int pageSize, ICollection<SortInfo> sortInfo, FilterInfo filterInfo)
         {
 
-            IList<IOrderByExpression<Survey>> sortInfoPT = new List<IOrderByExpression<Survey>>();
-            foreach (var _sortInfo in sortInfo)
+            IList<IOrderByExpression<Survey>> sortExpressions = new List<IOrderByExpression<Survey>>();
+            foreach (var sortItem in sortInfo)
             {
 
-                if (_sortInfo.Field.Equals("Name", StringComparison.InvariantCultureIgnoreCase))
+                if (sortItem.Field.Equals("Name", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sortInfoPT.Add(new OrderByExpression<Survey, string>(pt => pt.Name, _sortInfo.Direction));
+                    sortExpressions.Add(new OrderByExpression<Survey, string>(pt => pt.Name, sortItem.Direction));
                 }
-                if (_sortInfo.Field.Equals("Code", StringComparison.InvariantCultureIgnoreCase))
+                if (sortItem.Field.Equals("Code", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sortInfoPT.Add(new OrderByExpression<Survey, string>(pt => pt.Code, _sortInfo.Direction));
+                    sortExpressions.Add(new OrderByExpression<Survey, string>(pt => pt.Code, sortItem.Direction));
                 }
-                if (_sortInfo.Field.Equals("ActivatedDate", StringComparison.InvariantCultureIgnoreCase))
+                if (sortItem.Field.Equals("ActivatedDate", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sortInfoPT.Add(new OrderByExpression<Survey, DateTimeOffset?>(pt => pt.ActivatedDate, _sortInfo.Direction));
+                    sortExpressions.Add(new OrderByExpression<Survey, DateTimeOffset?>(pt => pt.ActivatedDate, sortItem.Direction));
                 }
-                if (_sortInfo.Field.Equals("CreatedDate", StringComparison.InvariantCultureIgnoreCase))
+                if (sortItem.Field.Equals("CreatedDate", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sortInfoPT.Add(new OrderByExpression<Survey, DateTimeOffset?>(pt => pt.CreatedDate, _sortInfo.Direction));
+                    sortExpressions.Add(new OrderByExpression<Survey, DateTimeOffset?>(pt => pt.CreatedDate, sortItem.Direction));
                 }
-                if (_sortInfo.Field.Equals("DesactivatedDate", StringComparison.InvariantCultureIgnoreCase))
+                if (sortItem.Field.Equals("DesactivatedDate", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sortInfoPT.Add(new OrderByExpression<Survey, DateTimeOffset?>(pt => pt.DesactivatedDate, _sortInfo.Direction));
+                    sortExpressions.Add(new OrderByExpression<Survey, DateTimeOffset?>(pt => pt.DesactivatedDate, sortItem.Direction));
                 }
             }
 
@@ -109,7 +109,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
             return ViewSurvey.Query(
                                 pageIndex,
                                 pageSize,
-                                sortInfoPT.ToArray(), GetSurveySpecification(filterInfo));
+                                sortExpressions.ToArray(), GetSurveySpecification(filterInfo));
 
         }
 
@@ -162,8 +162,8 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
 
         public SurveyResponseDto AnswerSurvey(SurveyResponseDto surveyResponse)
         {
-            var surveyReponseService = new SurveyResponseService(context);
-            return Service.SurveyContext.SurveyResponseAdapter.AdaptToSurveyResponseDto(surveyReponseService.AddSurveyResponse(surveyResponse));
+            var surveyResponseService = new SurveyResponseService(context);
+            return Service.SurveyContext.SurveyResponseAdapter.AdaptToSurveyResponseDto(surveyResponseService.AddSurveyResponse(surveyResponse));
         }
 
         public bool ActivateSurvey(SurveyDto surveyInfo)
@@ -368,10 +368,10 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
             var questionsInserted = surveyDto.SurveyQuestions.Where(t => t.Id == 0).ToList();
             foreach (var dto in questionsInserted)
             {
-                var surveyOption = this.SurveyQuestionsView.GetFirst(t => t.Text.Equals(dto.Text, StringComparison.CurrentCultureIgnoreCase));
-                if (surveyOption != null)
+                var surveyQuestion = this.SurveyQuestionsView.GetFirst(t => t.Text.Equals(dto.Text, StringComparison.CurrentCultureIgnoreCase));
+                if (surveyQuestion != null)
                 {
-                    survey.SurveyQuestions.Add(surveyOption);
+                    survey.SurveyQuestions.Add(surveyQuestion);
                 }
                 else
                 {
@@ -379,9 +379,9 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
                 }
             }
 
-            foreach (var surveyOption in questionsRemoved)
+            foreach (var surveyQuestion in questionsRemoved)
             {
-                survey.SurveyQuestions.Remove(surveyOption);
+                survey.SurveyQuestions.Remove(surveyQuestion);
             }
         }
 
@@ -390,7 +390,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
             int scoreSum = 0;
             foreach (var question in surveyInfo.SurveyQuestions)
             {
-                int questionSum = question.Score;
+                int questionScore = question.Score;
                 if (question.TypeCode != "text") // En encuentas de opciones se valida que las opciones sean positivas y no excedan 100.
                 {
                     if (question.SurveyOptions.Any(op => op.Score < 0))
@@ -402,7 +402,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
                         throw new Exception("Al menos uno de los score de las opciones tiene un valor mayor a 100");
                     }
                 }
-                scoreSum += questionSum;
+                scoreSum += questionScore;
             }
             if (surveyInfo.SurveyQuestions.Count() > 0 && scoreSum != 100)
             {

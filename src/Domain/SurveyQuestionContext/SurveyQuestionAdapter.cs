@@ -76,7 +76,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyQuestionContext
             };
         }
 
-        internal static void MapToNewDomainEntity(this SurveyQuestionDto dto, SurveyQuestion entity)
+        internal static void MapToDomainEntity(this SurveyQuestionDto dto, SurveyQuestion entity)
         {
             if (dto != null)
             {

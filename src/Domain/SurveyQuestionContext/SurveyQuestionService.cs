@@ -24,9 +24,9 @@ namespace VallaLio.Business.Survey.Domain.SurveyQuestionContext
 
         #region Methods
 		
-		public SurveyQuestion GetSurveyQuestion(int surveyOptionId)
+		public SurveyQuestion GetSurveyQuestion(int surveyQuestionId)
 		{
-			var surveyQuestion = SurveyQuestionView.Get(surveyOptionId);
+			var surveyQuestion = SurveyQuestionView.Get(surveyQuestionId);
             return surveyQuestion;
         }
 

@@ -54,9 +54,9 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
         public SurveyResponse AddSurveyResponse(SurveyResponseDto surveyInfo)
         {
             GetSurveyResponseScoreValue(surveyInfo);
-            SurveyResponse survey = NewSurveyResponse(surveyInfo);
+            SurveyResponse surveyResponse = NewSurveyResponse(surveyInfo);
             context.ApplyChanges();
-            return survey;
+            return surveyResponse;
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
                     sortExpressions.Add(new OrderByExpression<SurveyResponse, int>(pt => pt.Id, info.Direction));
             }
 
-            var spec = GetSurveySpecification(filterInfo);
+            var spec = GetSurveyResponseSpecification(filterInfo);
 
             return this.SurveyResponseView.Query(pageIndex, pageSize, sortExpressions.ToArray(), spec);
         }
@@ -95,30 +95,30 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
         /// Retorna las especificaciones de busqueda de Survey para filtrar
         /// </summary>
         /// <param name="filterInfo"></param>
-        private static Specification<SurveyResponse> GetSurveySpecification(FilterInfo filterInfo)
+        private static Specification<SurveyResponse> GetSurveyResponseSpecification(FilterInfo filterInfo)
         {
-            Specification<SurveyResponse> Spec = new TrueSpecification<SurveyResponse>();
+            Specification<SurveyResponse> spec = new TrueSpecification<SurveyResponse>();
 
             if (filterInfo != null && filterInfo.Value != null)
             {
                 if (filterInfo.Spec == null)
-                    return Spec;
+                    return spec;
 
                 if (filterInfo.Spec.Equals(nameof(SurveyResponse.SurveyConsumerId), StringComparison.InvariantCultureIgnoreCase))
                 {
                     var text = filterInfo.Value;
-                    Spec &= SpecResponseByConsumerIdId(int.Parse(text));
+                    spec &= SpecResponseByConsumerId(int.Parse(text));
                 }
             }
 
-            return Spec;
+            return spec;
         }
 
         /// <summary>
         /// Retorna las especificaciones de busqueda de respuestas por id de consumidor
         /// </summary>
         /// <param name="value"></param>
-        private static Specification<SurveyResponse> SpecResponseByConsumerIdId(int value)
+        private static Specification<SurveyResponse> SpecResponseByConsumerId(int value)
         {
             return new DirectSpecification<SurveyResponse>(c => c.SurveyConsumerId == value);
         }
@@ -127,7 +127,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
 
         private SurveyResponse NewSurveyResponse(SurveyResponseDto surveyInfo)
         {
-            SurveyResponse survey = new SurveyResponse
+            SurveyResponse surveyResponse = new SurveyResponse
             {
                 Data = surveyInfo.Data,
                 Date = surveyInfo.Date,
@@ -135,17 +135,17 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
                 SurveyResponsesOption = surveyInfo.SurveyResponsesOption?.Select(s => s.MapToNewDomainEntity()).ToList()
             };
 
-            survey.SurveyConsumerId = surveyInfo.SurveyConsumerId;
+            surveyResponse.SurveyConsumerId = surveyInfo.SurveyConsumerId;
 
-            if (survey.SurveyConsumerId == 0)
+            if (surveyResponse.SurveyConsumerId == 0)
             {
-                var surveyConsumerList = ViewSurveyConsumer.Query(q => q.ConsumerId.Equals(surveyInfo.ConsumerId) && q.SurveyId.Equals(surveyInfo.SurveyId)).Select(s => s.Id).ToList();
-                var surveyResponseList = SurveyResponseView.Query(sr => surveyConsumerList.Contains(sr.SurveyConsumerId)).ToList();
-                var surveyConsumer = surveyConsumerList.FirstOrDefault(sc => !surveyResponseList.Any(sr => sr.SurveyConsumerId == sc));
+                var surveyConsumerIds = ViewSurveyConsumer.Query(q => q.ConsumerId.Equals(surveyInfo.ConsumerId) && q.SurveyId.Equals(surveyInfo.SurveyId)).Select(s => s.Id).ToList();
+                var surveyResponseList = SurveyResponseView.Query(sr => surveyConsumerIds.Contains(sr.SurveyConsumerId)).ToList();
+                var surveyConsumerId = surveyConsumerIds.FirstOrDefault(sc => !surveyResponseList.Any(sr => sr.SurveyConsumerId == sc));
 
-                if (surveyConsumer != 0)
+                if (surveyConsumerId != 0)
                 {
-                    survey.SurveyConsumerId = surveyConsumer;
+                    surveyResponse.SurveyConsumerId = surveyConsumerId;
                 }
                 else
                 {
@@ -153,8 +153,8 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
                 }
             }
 
-            SurveyResponseView.Add(survey);
-            return survey;
+            SurveyResponseView.Add(surveyResponse);
+            return surveyResponse;
         }
 
         /// <summary>
@@ -170,8 +170,8 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
             {
                 SurveyOption surveyOption = surveyOptionService.GetSurveyOption(option.SurveyOptionId);
                 var optionScore = (decimal)surveyOption.Score;
-                var surveyQScore = (decimal)surveyOption.SurveyQuestion.Score;
-                decimal weightedScore = surveyQScore * optionScore / 100;
+                var questionScore = (decimal)surveyOption.SurveyQuestion.Score;
+                decimal weightedScore = questionScore * optionScore / 100;
                 newScore += weightedScore;
             }
             surveyInfo.ScoreValue = Convert.ToInt32(Math.Round(newScore));

@@ -5,7 +5,7 @@ namespace VallaLio.Business.Survey.Service.SurveyConsumerContext
 {
     internal static class SurveyConsumerAdapter
     {
-        public static SurveyConsumerDto AdaptToSurveyDto(this Business.Survey.Domain.SurveyConsumer.SurveyConsumer entity)
+        public static SurveyConsumerDto AdaptToSurveyConsumerDto(this Business.Survey.Domain.SurveyConsumer.SurveyConsumer entity)
         {
             if (entity == null) return null;
             return new SurveyConsumerDto
