@@ -12,15 +12,13 @@ namespace VallaLio.Business.Survey.Domain.SurveyConsumer
                 return null;
             }
 
-            var dto = new SurveyConsumerDto
+            return new SurveyConsumerDto
             {
                 ConsumerId = entity.ConsumerId,
                 SurveyId = entity.SurveyId,
                 Id = entity.Id,
                 Date = entity.Date,
             };
-
-            return dto;
         }
         public static void MapToDomainEntity(this SurveyConsumerDto surveyConsumerDto, SurveyConsumer surveyConsumer)
         {
@@ -42,15 +40,13 @@ namespace VallaLio.Business.Survey.Domain.SurveyConsumer
                 return null;
             }
 
-            var dto = new SurveyConsumerDto
+            return new SurveyConsumerDto
             {
                 ConsumerId = entity.ConsumerId,
                 SurveyId = entity.SurveyId,
                 Id = entity.Id,
                 Date = entity.Date,
             };
-
-            return dto;
         }
 
         internal static SurveyConsumer MapToNewDomainEntity(this SurveyConsumerDto dto)

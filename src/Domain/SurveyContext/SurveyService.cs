@@ -219,20 +219,17 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
 
                 if (filterInfo.Spec.Equals("Id", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    string valueFilter = filterInfo.Value;
-                    surveySpecification = surveySpecification & SpecSurveyById(int.Parse(valueFilter));
+                    surveySpecification = surveySpecification & SpecSurveyById(int.Parse(filterInfo.Value));
                 }
 
                 if (filterInfo.Spec.Equals("Name", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    string valueFilter = filterInfo.Value;
-                    surveySpecification = surveySpecification & SpecSurveyByName(valueFilter);
+                    surveySpecification = surveySpecification & SpecSurveyByName(filterInfo.Value);
                 }
 
                 if (filterInfo.Spec.Equals("Code", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    string valueFilter = filterInfo.Value;
-                    surveySpecification = surveySpecification & SpecSurveyByCode(valueFilter);
+                    surveySpecification = surveySpecification & SpecSurveyByCode(filterInfo.Value);
                 }
 
                 if (filterInfo.Spec.Equals("Active", StringComparison.InvariantCultureIgnoreCase))
@@ -299,7 +296,6 @@ namespace VallaLio.Business.Survey.Domain.SurveyContext
         {
             SurveyValidateScoreValue(surveyInfo);
             TrimSurvey(surveyInfo);
-            var surveyService = new SurveyService(context);
             var survey = new Survey
             {
                 Name = surveyInfo.Name,

@@ -28,8 +28,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyOptionContext
 
         public SurveyOption GetSurveyOption(int surveyOptionId)
         {
-            var surveyOption = SurveyOptionView.Get(surveyOptionId);
-            return surveyOption;
+            return SurveyOptionView.Get(surveyOptionId);
         }
 
         #endregion

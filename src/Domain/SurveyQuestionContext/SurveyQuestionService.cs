@@ -26,8 +26,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyQuestionContext
 		
 		public SurveyQuestion GetSurveyQuestion(int surveyQuestionId)
 		{
-			var surveyQuestion = SurveyQuestionView.Get(surveyQuestionId);
-            return surveyQuestion;
+			return SurveyQuestionView.Get(surveyQuestionId);
         }
 
         #endregion

@@ -106,8 +106,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
 
                 if (filterInfo.Spec.Equals(nameof(SurveyResponse.SurveyConsumerId), StringComparison.InvariantCultureIgnoreCase))
                 {
-                    var text = filterInfo.Value;
-                    spec &= SpecResponseByConsumerId(int.Parse(text));
+                    spec &= SpecResponseByConsumerId(int.Parse(filterInfo.Value));
                 }
             }
 
@@ -165,7 +164,7 @@ namespace VallaLio.Business.Survey.Domain.SurveyResponseContext
         {
             var surveyOptionService = new SurveyOptionService(context);
 
-            decimal newScore = new decimal();
+            decimal newScore = 0;
             foreach (var option in surveyInfo.SurveyResponsesOption)
             {
                 SurveyOption surveyOption = surveyOptionService.GetSurveyOption(option.SurveyOptionId);
